@@ -1,0 +1,8 @@
+using GT.Net;
+
+namespace MEdiaSpaceCore
+{
+    public class MEdiaSpaceClientConfiguration : ClientConfiguration
+    {
+    }
+}
