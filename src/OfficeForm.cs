@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Configuration;
 using System.Drawing;
 using System.Windows.Forms;
 using GT.Net;
@@ -107,17 +108,17 @@ namespace MEdiaSpaceOffice
 
             // Channels 0, 1 and 2 keep session events, video frames and shared values apart. The
             // timer drains each one separately.
-            _sessionStream = _client.GetSessionStream("203.0.113.10", 
+            _sessionStream = _client.GetSessionStream(ConfigurationManager.AppSettings["serverAddress"], 
                 Convert.ToString(8080), 
                 0, requirements);
             if (_sessionStream == null)
             {
                 throw new Exception("Problem monitoring session state of GT# library");
             }
-            _videoStream = _client.GetObjectStream("203.0.113.10", 
+            _videoStream = _client.GetObjectStream(ConfigurationManager.AppSettings["serverAddress"], 
                 Convert.ToString(8080), 
                 1, requirements);
-            _valueStream = _client.GetObjectStream("203.0.113.10", 
+            _valueStream = _client.GetObjectStream(ConfigurationManager.AppSettings["serverAddress"], 
                 Convert.ToString(8080), 
                 2, requirements);
 
