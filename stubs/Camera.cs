@@ -18,7 +18,8 @@ namespace Devices
                 graphics.DrawString("Frame " + _frameCount++ + "  " + DateTime.Now.ToLongTimeString(),
                     SystemFonts.DefaultFont, Brushes.White, 60, 110);
             }
-            return frame;
+            // A copy, as libgdiplus does not flip a bitmap that a Graphics has drawn on in place.
+            return (Bitmap)frame.Clone();
         }
     }
 }
