@@ -117,7 +117,8 @@ namespace Tests
             Video = Client.GetObjectStream("127.0.0.1", "8080", 1, requirements);
             _values = Client.GetObjectStream("127.0.0.1", "8080", 2, requirements);
             Variables.SetStream(_values);
-            Assert.True(Until(() => office.Enabled("documentButton")));
+            // The phone is the last control that the office's join handling enables.
+            Assert.True(Until(() => office.Enabled("phoneButton")));
         }
 
         public bool Until(Func<bool> condition)
@@ -145,7 +146,8 @@ namespace Tests
         public void Dispose()
         {
             Client.Stop();
-            Assert.True(OfficeFixture.Until(() => !_office.Enabled("documentButton")));
+            // The disconnect line comes after the buttons are disabled.
+            Assert.True(OfficeFixture.Until(() => _office.Text("chatOutputBox").EndsWith("disconnected" + Environment.NewLine)));
         }
     }
 }

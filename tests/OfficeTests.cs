@@ -132,9 +132,13 @@ namespace Tests
             {
                 MemoryStream frame = new MemoryStream();
                 new Bitmap(64, 48).Save(frame, ImageFormat.Png);
-                home.Video.Send(frame.ToArray());
-                Assert.True(home.Until(() => (home.Frames.Count > 0) &&
-                    (_office.Ui(() => _office.Control<PictureBox>("incomingPictureBox").Image) is Image image) && (image.Width == 64)));
+                // Sent until shown, as the office clears the large box while it handles the join.
+                Assert.True(home.Until(delegate
+                {
+                    home.Video.Send(frame.ToArray());
+                    return (home.Frames.Count > 0) &&
+                        (_office.Ui(() => _office.Control<PictureBox>("incomingPictureBox").Image) is Image image) && (image.Width == 64);
+                }));
                 Assert.Equal(320, Image.FromStream(new MemoryStream(home.Frames[0])).Width);
             }
         }
