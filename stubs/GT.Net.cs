@@ -12,9 +12,9 @@ using System.Threading;
 
 namespace GT.Net
 {
-    public enum Reliability { Reliable, Unreliable }
-    public enum MessageAggregation { Aggregatable, Immediate }
-    public enum Ordering { Ordered, Unordered }
+    public enum Reliability { Reliable }
+    public enum MessageAggregation { Aggregatable }
+    public enum Ordering { Ordered }
     public enum SessionAction { Joined, Left }
 
     // TCP already delivers reliably and in order, so the requirements change nothing here.
