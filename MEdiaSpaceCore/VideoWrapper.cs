@@ -17,6 +17,9 @@ namespace MEdiaSpaceCore
 
         public event RemoteImageReceivedHandler ImageReceived;
 
+        private static readonly ImageCodecInfo JpegCodec = Array.Find(ImageCodecInfo.GetImageEncoders(),
+            delegate (ImageCodecInfo c) { return c.FormatID == ImageFormat.Jpeg.Guid; });
+
         private readonly Camera _camera = new Camera();
         private readonly System.Timers.Timer _timer = new System.Timers.Timer();
         private readonly LocalImageSentHandler _localImageSent;
@@ -97,11 +100,9 @@ namespace MEdiaSpaceCore
             MemoryStream data = new MemoryStream();
             if (_protocol == Constants.VIDEO_PROTOCOLS.JPEG)
             {
-                ImageCodecInfo codec = Array.Find(ImageCodecInfo.GetImageEncoders(),
-                    delegate (ImageCodecInfo c) { return c.FormatID == ImageFormat.Jpeg.Guid; });
                 EncoderParameters parameters = new EncoderParameters(1);
                 parameters.Param[0] = new EncoderParameter(Encoder.Quality, (long)(100 - _compression));
-                frame.Save(data, codec, parameters);
+                frame.Save(data, JpegCodec, parameters);
             }
             else
             {

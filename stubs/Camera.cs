@@ -11,15 +11,17 @@ namespace Devices
 
         public Bitmap GrabFrame()
         {
-            Bitmap frame = new Bitmap(320, 240);
-            using (Graphics graphics = Graphics.FromImage(frame))
+            using (Bitmap frame = new Bitmap(320, 240))
             {
-                graphics.Clear(Color.FromArgb(40, 60, (_frameCount * 8) % 256));
-                graphics.DrawString("Frame " + _frameCount++ + "  " + DateTime.Now.ToLongTimeString(),
-                    SystemFonts.DefaultFont, Brushes.White, 60, 110);
+                using (Graphics graphics = Graphics.FromImage(frame))
+                {
+                    graphics.Clear(Color.FromArgb(40, 60, (_frameCount * 8) % 256));
+                    graphics.DrawString("Frame " + _frameCount++ + "  " + DateTime.Now.ToLongTimeString(),
+                        SystemFonts.DefaultFont, Brushes.White, 60, 110);
+                }
+                // A copy, as libgdiplus does not flip a bitmap that a Graphics has drawn on in place.
+                return (Bitmap)frame.Clone();
             }
-            // A copy, as libgdiplus does not flip a bitmap that a Graphics has drawn on in place.
-            return (Bitmap)frame.Clone();
         }
     }
 }
