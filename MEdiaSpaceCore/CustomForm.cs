@@ -12,9 +12,19 @@ namespace MEdiaSpaceCore
             Apply(control, delegate { control.Text = text; });
         }
 
+        protected void AppendTextInControl(Control control, string text)
+        {
+            Apply(control, delegate { control.Text += text; });
+        }
+
         protected void DisplayImageInPictureBox(PictureBox pictureBox, Image image)
         {
             Apply(pictureBox, delegate { pictureBox.Image = image; });
+        }
+
+        protected void DisplayImageInButton(ButtonBase button, Image image)
+        {
+            Apply(button, delegate { button.Image = image; });
         }
 
         protected void EnableControl(Control control, bool enabled)

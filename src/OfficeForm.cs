@@ -502,11 +502,11 @@ namespace MEdiaSpaceOffice
         {
             if (talking)
             {
-                phoneButton.Image = MEdiaSpaceOffice.Properties.Resources.redphone_large;
+                DisplayImageInButton(phoneButton, MEdiaSpaceOffice.Properties.Resources.redphone_large);
             }
             else
             {
-                phoneButton.Image = MEdiaSpaceOffice.Properties.Resources.greenphone_large;
+                DisplayImageInButton(phoneButton, MEdiaSpaceOffice.Properties.Resources.greenphone_large);
             }
 
         }
@@ -532,7 +532,7 @@ namespace MEdiaSpaceOffice
         {
             // The full chat text is rewritten with each new line appended, and focus then returns
             // to the input box.
-            DisplayTextInControl(chatOutputBox, chatOutputBox.Text + sender + ": " +
+            AppendTextInControl(chatOutputBox, sender + ": " +
                 message + Environment.NewLine);
             FocusOnControl(chatInputBox);
         }

@@ -21,6 +21,8 @@ namespace Tests
 
         public OfficeFixture()
         {
+            // Controls may be touched on their own thread alone, as Windows Forms checks under a debugger.
+            System.Windows.Forms.Control.CheckForIllegalCrossThreadCalls = true;
             Thread ui = new Thread(delegate () { Assembly.Load("MEdiaSpaceOffice").EntryPoint.Invoke(null, null); });
             ui.SetApartmentState(ApartmentState.STA);
             ui.IsBackground = true;
