@@ -40,6 +40,7 @@ namespace MEdiaSpaceOffice
         private IObjectStream _valueStream;
 
         private System.Timers.Timer _timer = null;
+        private readonly object _tickLock = new object();
 
         private ConnectionManager _connectionManager;
         private InterfaceKit _interfaceKit;
@@ -264,36 +265,48 @@ namespace MEdiaSpaceOffice
         {
             // System.Timers.Timer raises Elapsed on a pool thread, so everything reached from here
             // runs off the UI thread. Once the client is gone or inactive, the timer stops and
-            // disposes itself, and polling ends for good.
-            if ((_client == null) || !_client.Active)
+            // disposes itself, and polling ends for good. A tick that comes while the last one is
+            // still running is skipped.
+            if (!Monitor.TryEnter(_tickLock))
             {
-                _timer.Stop();
-                _timer.Dispose();
-                _timer = null;
                 return;
             }
-
-            // Update runs before the queues are read, so traffic handled in this tick is dequeued
-            // in the same tick.
-            _client.Update();
-
-            SessionMessage sessionMessage;
-            // Each loop runs until the stream returns null, so a backlog on any channel is emptied
-            // in one tick rather than one message per tick.
-            while ((sessionMessage = _sessionStream.DequeueMessage(0)) != null)
+            try
             {
-                HandleIncomingSessionMessage(sessionMessage);
+                if ((_client == null) || !_client.Active)
+                {
+                    _timer.Stop();
+                    _timer.Dispose();
+                    _timer = null;
+                    return;
+                }
+
+                // Update runs before the queues are read, so traffic handled in this tick is dequeued
+                // in the same tick.
+                _client.Update();
+
+                SessionMessage sessionMessage;
+                // Each loop runs until the stream returns null, so a backlog on any channel is emptied
+                // in one tick rather than one message per tick.
+                while ((sessionMessage = _sessionStream.DequeueMessage(0)) != null)
+                {
+                    HandleIncomingSessionMessage(sessionMessage);
+                }
+
+                object message;
+                while ((message = _videoStream.DequeueMessage(0)) != null)
+                {
+                    _videoWrapper.HandleIncomingMessage(message);
+                }
+
+                while ((message = _valueStream.DequeueMessage(0)) != null)
+                {
+                    _variables.HandleIncomingMessage(message);
+                }
             }
-
-            object message;
-            while ((message = _videoStream.DequeueMessage(0)) != null)
+            finally
             {
-                _videoWrapper.HandleIncomingMessage(message);
-            }
-
-            while ((message = _valueStream.DequeueMessage(0)) != null)
-            {
-                _variables.HandleIncomingMessage(message);
+                Monitor.Exit(_tickLock);
             }
         }
         

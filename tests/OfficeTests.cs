@@ -195,8 +195,12 @@ namespace Tests
                 Board.PlugIn(1234);
                 Assert.True(home.Until(() => home.Variables.doorActuationAvailable));
                 home.Variables.doorActuationAvailable = false;
+                home.Variables.homeMessage = "open";
                 Assert.True(OfficeFixture.Until(() => Board.Outputs[motor].State));
                 Stopwatch on = Stopwatch.StartNew();
+                // One tick at a time: the message after the request shows once the door has closed.
+                Assert.True(OfficeFixture.Until(() => _office.Text("chatOutputBox").Contains("Home: open")));
+                Assert.False(Board.Outputs[motor].State);
                 Assert.True(home.Until(() => home.Variables.doorActuationAvailable));
                 Assert.False(Board.Outputs[motor].State);
                 Assert.InRange(on.ElapsedMilliseconds, 1300, 2500);
