@@ -176,7 +176,7 @@ namespace MEdiaSpaceOffice
         private void OfficeForm_FormClosed(object sender, FormClosedEventArgs e)
         {
             // On close the call is ended first, then video is stopped and detached, then the
-            // client is stopped.
+            // client is stopped, and last the relay.
             if ((_audioWrapper != null) && _audioWrapper.IsTalking())
             {
                 _audioWrapper.StopCall();
@@ -193,6 +193,11 @@ namespace MEdiaSpaceOffice
                 // The handle is cleared before Stop, while the client is still running.
                 _variables.officeSkypeHandle = null;
                 _client.Stop();
+            }
+
+            if (_server != null)
+            {
+                _server.Stop();
             }
         }
 

@@ -144,12 +144,24 @@ namespace GT.Net
             _listener.Start();
             Wire.Background(delegate
             {
-                while (true)
+                try
                 {
-                    Wire wire = new Wire(_listener.AcceptTcpClient());
-                    Wire.Background(delegate { Serve(wire); });
+                    while (true)
+                    {
+                        Wire wire = new Wire(_listener.AcceptTcpClient());
+                        Wire.Background(delegate { Serve(wire); });
+                    }
+                }
+                catch (Exception e) when (e is SocketException || e is InvalidOperationException)
+                {
+                    // Stop closes the listener, which ends the loop.
                 }
             });
+        }
+
+        public void Stop()
+        {
+            _listener.Stop();
         }
 
         private void Serve(Wire wire)
